@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Four downward probes set flags when they hit GPlane. The shared static flag five tracks when all
+/// four are set.
+/// </summary>
+public class OffTrackDetection : MonoBehaviour {
+	private Vector3 down;
+	private RaycastHit[] hit = new RaycastHit[4];
+	public Vector3[] downOffSet;
+	public bool one;
+	public bool two;
+	public bool three;
+	public bool four;
+	/// <summary>
+	/// Static, so every instance shares it, and any instance's Start sets it true.
+	/// </summary>
+	public static bool five = false;
+	void Start () {
+		five = true;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// five turns false on the first frame all four flags are set together.
+		if(one && two && three && four && five)
+		{
+			five = false;	
+		}
+		// While this is true, all four flags are cleared before the rays run.
+		if(moveControl.prslftbtn)
+		{
+			 one = two = three = four = false;
+		}
+		down = transform.TransformDirection (Vector3.down);
+		Debug.DrawRay (transform.localPosition + new Vector3(downOffSet [0].x, downOffSet[0].y, downOffSet[0].z), down, Color.red);
+		// Rays reach 2.5 units. Flags only latch true here, and only the check above clears them.
+		if (Physics.Raycast (transform.localPosition, down, out hit [0], 2.5f)) {
+			if (hit [0].collider.tag == "GPlane") {
+				one = true;			
+			}	
+		} else {
+		}
+		Debug.DrawRay (transform.localPosition+ new Vector3(downOffSet [1].x, downOffSet[1].y, downOffSet[1].z), down, Color.red);
+		if (Physics.Raycast (transform.localPosition, down, out hit [1], 2.5f)) {
+			if (hit [1].collider.tag == "GPlane") {
+				two = true;			
+			}	
+		} else {
+		}
+		Debug.DrawRay (transform.localPosition+ new Vector3(downOffSet [2].x, downOffSet[2].y, downOffSet[2].z), down, Color.red);
+		if (Physics.Raycast (transform.localPosition, down, out hit [2], 2.5f)) {
+			if (hit [2].collider.tag == "GPlane") {
+				three = true;			
+			}	
+		} else {
+		}
+		Debug.DrawRay (transform.localPosition+ new Vector3(downOffSet [3].x, downOffSet[3].y, downOffSet[3].z), down, Color.red);
+		if (Physics.Raycast (transform.localPosition, down, out hit [3], 2.5f)) {
+			if (hit [3].collider.tag == "GPlane") {
+				four = true;
+			}	
+		} else {
+		}
+	}
+}
