@@ -100,7 +100,7 @@ public static class Program
 		Console.WriteLine($"TotalCash {PlayerPrefs.GetInt("TotalCash")}, LevelCash {PlayerPrefs.GetInt("LevelCash")}");
 		Console.WriteLine(game.WinPanel.activeSelf ? "Win panel shown" : game.FailPanel.activeSelf ? "Fail panel shown: " + game.FailText.text : "No panel shown");
 		Console.WriteLine($"Car: highest {highest:F2} (start {start:F2}), now {car.position.y:F2}, wings {car.FindChild("Wings").GetComponent<Animator>().state}, "
-			+ $"Car_Controller on {car.GetComponent<Car_Controller>().enabled}, OpponentControl on {car.GetComponent<OpponentControl>().enabled}");
+			+ $"Car_Controller enabled {car.GetComponent<Car_Controller>().enabled}, OpponentControl enabled {car.GetComponent<OpponentControl>().enabled}");
 		Console.WriteLine($"MoveUp height {GameObject.Find("Riser").transform.position.y}");
 		Console.WriteLine($"Probe flags {probe.one} {probe.two} {probe.three} {probe.four}, five {OffTrackDetection.five}");
 	}
