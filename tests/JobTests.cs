@@ -206,6 +206,14 @@ public class JobTests
 	}
 
 	[Fact]
+	public void J9_EachProbeRaysFromItsOffset()
+	{
+		probe.transform.position = new Vector3(-14.5f, 2.5f, 0);
+		Run(0.02f);
+		Assert.Equal(new[] { true, false, true, false }, new[] { probe.one, probe.two, probe.three, probe.four });
+	}
+
+	[Fact]
 	public void J9_LeftButtonClearsLatchedProbes()
 	{
 		Run(0.02f);
