@@ -22,6 +22,8 @@ public class GamePlayHoverBoard : MonoBehaviour
 	public Text LoopText;
 	
 	public float JumpSpeed;
+	// Set by the first LevelFail or LevelWin, so the level ends once.
+	bool levelEnded;
 	
 	void Awake(){
 	}
@@ -149,6 +151,8 @@ public class GamePlayHoverBoard : MonoBehaviour
 	// Level Fail Coroutine
 	
 	IEnumerator LevelFail(){
+		if(levelEnded) yield break;
+		levelEnded = true;
 		// The 2.5 s delay lets the ragdoll play before the fail screen.
 		yield return new WaitForSeconds(2.5f);
 		GameObject.Find("GamePlayController").GetComponent<GamePlayController>().Failed("COLLISION: Try again and better luck next time!");
@@ -158,6 +162,8 @@ public class GamePlayHoverBoard : MonoBehaviour
 	// Level Win Coroutine
 	
 	IEnumerator LevelWin(){
+		if(levelEnded) yield break;
+		levelEnded = true;
 		yield return new WaitForSeconds(2.5f);
 		GameObject.Find("GamePlayController").GetComponent<GamePlayController>().Win();
 		
