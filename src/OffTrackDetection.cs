@@ -33,7 +33,7 @@ public class OffTrackDetection : MonoBehaviour {
 			 one = two = three = four = false;
 		}
 		down = transform.TransformDirection (Vector3.down);
-		Debug.DrawRay (transform.position + new Vector3(downOffSet [0].x, downOffSet[0].y, downOffSet[0].z), down, Color.red);
+		Debug.DrawRay (transform.position + downOffSet [0], down, Color.red);
 		// Rays reach 2.5 units. Flags only latch true here, and only the check above clears them.
 		if (Physics.Raycast (transform.position + downOffSet [0], down, out hit [0], 2.5f)) {
 			if (hit [0].collider.tag == "GPlane") {
@@ -41,21 +41,21 @@ public class OffTrackDetection : MonoBehaviour {
 			}	
 		} else {
 		}
-		Debug.DrawRay (transform.position+ new Vector3(downOffSet [1].x, downOffSet[1].y, downOffSet[1].z), down, Color.red);
+		Debug.DrawRay (transform.position + downOffSet [1], down, Color.red);
 		if (Physics.Raycast (transform.position + downOffSet [1], down, out hit [1], 2.5f)) {
 			if (hit [1].collider.tag == "GPlane") {
 				two = true;			
 			}	
 		} else {
 		}
-		Debug.DrawRay (transform.position+ new Vector3(downOffSet [2].x, downOffSet[2].y, downOffSet[2].z), down, Color.red);
+		Debug.DrawRay (transform.position + downOffSet [2], down, Color.red);
 		if (Physics.Raycast (transform.position + downOffSet [2], down, out hit [2], 2.5f)) {
 			if (hit [2].collider.tag == "GPlane") {
 				three = true;			
 			}	
 		} else {
 		}
-		Debug.DrawRay (transform.position+ new Vector3(downOffSet [3].x, downOffSet[3].y, downOffSet[3].z), down, Color.red);
+		Debug.DrawRay (transform.position + downOffSet [3], down, Color.red);
 		if (Physics.Raycast (transform.position + downOffSet [3], down, out hit [3], 2.5f)) {
 			if (hit [3].collider.tag == "GPlane") {
 				four = true;
