@@ -113,14 +113,7 @@ public class FlyOpponent : MonoBehaviour
     void CarFly()
     {
         fly = true;
-        if (TempCar == null)
-        {
-            TempCar = transform;
-        }
-        else
-        {
-            TempCar = transform;
-        }
+        TempCar = transform;
         // Kinematic with no gravity so physics does not fight the per-frame position changes. The
         // driving scripts are off so they do not steer mid-air.
         GetComponent<Car_Controller>().enabled = false;
